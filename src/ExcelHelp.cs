@@ -1,0 +1,82 @@
+using NPOI.HSSF.Util;
+using NPOI.SS.UserModel;
+using NPOI.XSSF.UserModel;
+using System;
+using System.IO;
+
+namespace DM65DeskTop
+{
+    /// <summary>
+    /// 记录excel操作类
+    /// </summary>
+    public class ExcelHelp
+    {
+
+        /// <param name="fileName">文件名 不包含 '.xlsx'</param>
+        /// <param name="value">主数据</param>
+        /// <param name="dateTime">附属数据</param>
+        /// <param name="index">起始行</param>
+        public static bool createExcel(string fileName, string value, string dateTime, int index)
+        {
+            // Returns true only when the file already exists and index is past maxCaCount, so the
+            // row was not written.
+            bool isExit = false;
+            //设置结果中Excel文件的名称
+            IWorkbook wk;
+            string sheetName = "sheet1";
+
+            // Files go in the record folder under the application base. FileStream does not create
+            // folders, so the folder must already exist.
+            string ReadPath = AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "record\\";
+            string fileObj = ReadPath + fileName + ".xlsx";
+            int maxCaCount = 60000;
+
+            if (!File.Exists(fileObj))
+            {
+                using (FileStream fsObj = new FileStream(fileObj, FileMode.Create, FileAccess.Write))
+                {
+                    wk = new XSSFWorkbook();
+                    //创建工作表
+                    ISheet sheet = wk.CreateSheet(sheetName);
+                    //创建标题行:创建单元格
+                    IRow title = sheet.CreateRow(0);
+                    title.CreateCell(0);
+                    title.CreateCell(0).SetCellValue("Value");
+                    title.CreateCell(1).SetCellValue("DateTime");
+                    wk.Write(fsObj);
+                    fsObj.Close();
+                }
+            }
+            else // excel文件已经存在
+            {
+                ISheet sheet;
+                using (FileStream fs = new FileStream(ReadPath + fileName + ".xlsx", FileMode.Open, FileAccess.Read))
+                {
+                    // The workbook is read fully and its read stream closed first. FileMode.Create
+                    // below truncates the same file, so reading it then would find it empty.
+                    wk = new XSSFWorkbook(fs);
+                }
+                sheet = wk.GetSheetAt(0);
+                // index is the sheet row number and row 0 holds the header, so data rows start at
+                // 1. CreateRow replaces any row already at that index.
+                if (index <= maxCaCount)
+                {
+                    //向表中添加新数据
+                    IRow newRow = sheet.CreateRow(index);
+                    newRow.CreateCell(0).SetCellValue(value);
+                    newRow.CreateCell(1).SetCellValue(dateTime);
+                    // The whole workbook is written back; saving only the new row is not possible.
+                    using (FileStream fsObj = new FileStream(ReadPath + fileName + ".xlsx", FileMode.Create, FileAccess.Write))
+                    {
+                        wk.Write(fsObj); // 这里必须要修改 重新写入，方被保存
+                        wk.Close();
+                    }
+                }
+                else { isExit = true; }
+            }
+            return isExit;
+        }
+
+    };
+
+}
