@@ -1,5 +1,3 @@
-using Keysight;
-using Keysight.KtMultimeter.RemoteAccess;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,3 @@
-using Keysight;
-using Keysight.KtMultimeter.RemoteAccess;
 using System.Windows.Controls;
 
 namespace DM65DeskTop

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Globalization;
-using DM65DeskTop.MessageAdapter;
 
 namespace DM65DeskTop
 {
