@@ -52,14 +52,15 @@ namespace DM65DeskTop
         }
 
         /// <summary>
-        /// A new measurement function starts over: buffers, unit and level are cleared and the mode
-        /// goes back to Auto.
+        /// A new measurement function starts over: buffers, histogram, unit and level are cleared
+        /// and the mode goes back to Auto.
         /// </summary>
         private void CommonCore_MeasurePanelChanged(string objectName)
         {
             dataList.Clear();
             lineChartDataList.Clear();
             barChartTitleList.Clear();
+            barChartDataHelp = new BarChartDataHelp();
             myChart.Clear();
             standUnit = "";
             this.objectName = objectName;
@@ -102,11 +103,13 @@ namespace DM65DeskTop
             //level
             if (unitLevel != newLevel)
             {
-                unitLevel = newLevel;
+                // The stored points are in the old level, so they are converted from it before
+                // unitLevel is overwritten.
                 for (int i = 0; i < lineChartDataList.Count; i++)
                 {
-                    lineChartDataList[i].Value = NumTool.ToCustomValue(lineChartDataList[i].Value, newLevel);
+                    lineChartDataList[i].Value = NumTool.ToAssignLevelValue(lineChartDataList[i].Value, unitLevel, newLevel);
                 }
+                unitLevel = newLevel;
             }
             else  //数据填充
             {
@@ -241,9 +244,28 @@ namespace DM65DeskTop
             myChart.RefreshXData();
         }
 
+        /// <summary>
+        /// columnNum equal columns from the Min to the Max field, each showing its share of the
+        /// kept readings. A reading on the edge of two columns counts in the lower one.
+        /// </summary>
         private void ManualDrawColumnChart(double newValue)
         {
-            
+            double columnWidth = (rangeMaxValue - rangeMinValue) / columnNum;
+            var columns = new List<BarChartData>();
+            for (int i = 0; i < columnNum; i++)
+            {
+                columns.Add(new BarChartData() { minRange = rangeMinValue + columnWidth * i, maxRange = rangeMinValue + columnWidth * (i + 1) });
+            }
+            foreach (var value in dataList.Select(o => NumTool.ToCustomValue(o, unitLevel)))
+            {
+                var column = columns.FirstOrDefault(o => o.ContainsThisValue(value));
+                if (column != null)
+                {
+                    column.count++;
+                }
+            }
+            myChart.AxisX.Datas = columns.Select(o => o.ToDataModel(dataList.Count)).ToList();
+            myChart.RefreshXData();
         }
 
         private void InitChart()

@@ -25,6 +25,11 @@ namespace DM65DeskTop
 
         private double stdDevd = 0;
 
+        /// <summary>
+        /// Sum of squared deviations from the running mean, for the sample standard deviation.
+        /// </summary>
+        private double sumSquaredDeviation = 0;
+
         private long samples = 0;
 
         private StatisticsData contentData = new StatisticsData();
@@ -82,7 +87,12 @@ namespace DM65DeskTop
 
                 // Running mean, where samples still counts only the earlier readings. A mean of 2
                 // over 2 samples plus a reading of 5 gives 2 + 3/3 = 3.
+                double oldAvgValue = avgValue;
                 avgValue = avgValue + (valueNum - avgValue) / (samples + 1);
+
+                // Welford's update; samples + 1 readings give samples degrees of freedom.
+                sumSquaredDeviation += (valueNum - oldAvgValue) * (valueNum - avgValue);
+                stdDevd = Math.Sqrt(sumSquaredDeviation / samples);
 
                 spanValue = maxValue - minValue;
 
@@ -98,6 +108,8 @@ namespace DM65DeskTop
                 spanValue = 0;
 
                 stdDevd = 0;
+
+                sumSquaredDeviation = 0;
             }
             samples++;
             //display

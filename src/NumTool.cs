@@ -168,10 +168,11 @@ namespace DM65DeskTop
         /// <summary>
         /// The first reading sits in the middle of a range about 0.1% of its size on either side.
         /// 5.0 gives about [4.995, 5.005], so each of the 400 fine bars is about 0.000025 wide.
+        /// A first reading of 0 gives about [-0.001, 0.001], so that range is not empty either.
         /// </summary>
         private void OnFirstValue(double value)
         {
-            var offsetForValue = Math.Abs(value) * 0.001f;
+            var offsetForValue = value == 0 ? 0.001f : Math.Abs(value) * 0.001f;
             this.rangeMax = (value + offsetForValue);
             this.rangeMin = (value - offsetForValue);
             barDataList = CreateBarChartData_400(rangeMin, rangeMax);
