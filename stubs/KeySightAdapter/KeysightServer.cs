@@ -108,7 +108,7 @@ namespace KeySightAdapter
                 {
                     result.StringValue = bus[resource];
                 }
-                else if (cmd.Equals("READ?", StringComparison.OrdinalIgnoreCase))
+                else if (cmd == "READ?")
                 {
                     return Read();
                 }

@@ -15,15 +15,16 @@ namespace DM65DeskTop.Tests
         }
 
         [Fact]
-        public void AFirstReadingOfZeroLeavesARangeThatCanGrow()
+        public async Task AFirstReadingOfZeroLeavesARangeThatCanGrow()
         {
             var help = new BarChartDataHelp();
 
-            Assert.True(Task.Run(() =>
+            var adding = Task.Run(() =>
             {
                 help.AddData(0);
                 help.AddData(0.5);
-            }).Wait(5000), "AddData did not return");
+            });
+            Assert.True(adding == await Task.WhenAny(adding, Task.Delay(5000)), "AddData did not return");
 
             Assert.True(help.rangeMin < 0 && help.rangeMax >= 0.5);
             Assert.Equal(2, CountOf(help));
