@@ -73,10 +73,10 @@ namespace DM65DeskTop.UserDefineControls
                 return;
             }
             double slot = datas.Count > 0 ? plotWidth / datas.Count : 0;
+            double bottom = ToY(0);
             for (int i = 0; i < datas.Count; i++)
             {
                 double top = ToY(datas[i].Value);
-                double bottom = ToY(0);
                 var column = new Rectangle()
                 {
                     Width = slot * 0.8,
