@@ -31,16 +31,19 @@ namespace DM65DeskTop
             if(value == "10A")
             {
                 // Switching to 10A saves the current 3A range and unit, so a later 3A choice can
-                // restore them.
-                rangeStr_3A = showPanelData.RangeValue;
-                unit_3A = showPanelData.UnitStr;
+                // restore them. A second 10A in a row keeps what the first one saved.
+                if (showPanelData.RangeValue != rangeStr_10A)
+                {
+                    rangeStr_3A = showPanelData.RangeValue;
+                    unit_3A = showPanelData.UnitStr;
+                }
                 showPanelData.RangeValue = rangeStr_10A;
                 showPanelData.UnitStr = "ADC";
             }
-            else if (value == "3A")
+            else if (value == "3A" && rangeStr_3A != null)
             {
-                // 3A restores only what an earlier 10A switch saved; before any such switch both
-                // saved strings are null.
+                // 3A restores only what an earlier 10A switch saved; before any such switch the
+                // range and unit stay as they are.
                 showPanelData.RangeValue = rangeStr_3A;
                 showPanelData.UnitStr = unit_3A;
             }

@@ -99,6 +99,7 @@ namespace DM65DeskTop
                     adapter = temp_server;
                     return;
                 }
+                temp_server.Close();
             }
         }
 
@@ -120,7 +121,7 @@ namespace DM65DeskTop
             modelNameList.Add("HDM3055");
             modelNameList.Add("HDM3065");
             modelNameList.Add("MDM-8255");
-            modelNameList.Add(" MDM-8265");
+            modelNameList.Add("MDM-8265");
             foreach (var item in modelNameList)
             {
                 if (modelname.Contains(item))

@@ -56,6 +56,10 @@ namespace DM65DeskTop
             var thisTop = curWindow.Top;
             var thisLeft = curWindow.Left;
 
+            // Windows from an earlier press are closed first; closing one twice does nothing.
+            CommonCore.gridTabelPanel?.Close();
+            CommonCore.chartPanel?.Close();
+
             //附加窗口
             //列表窗口
            var pw=new GridTabelPanel() { Owner = this ,Left = thisLeft+curWindow.Width,Top = thisTop };
@@ -162,8 +166,8 @@ namespace DM65DeskTop
 
                     string dateTime =DateTime.Now.ToString("HH:mm:ss:fff");
 
-                    // CountNum is the row index before the increment, so the first reading is row
-                    // 0. A true result ends the recording.
+                    // CountNum is the reading index before the increment, so the first reading is
+                    // index 0. A true result ends the recording.
                     bool isCompleted=ExcelHelp.createExcel(FileName, readStr, dateTime, CountNum);
                     CountNum++;
                     if (isCompleted)
@@ -181,10 +185,12 @@ namespace DM65DeskTop
             this.Dispatcher.BeginInvoke(actDataTable);
 
 
+            // A reading taken while the function changed belongs to the previous function, so it
+            // is dropped until the worker has made its pause and cleared isPanelChanged.
             Action act = () =>
             {
 
-                curreneMeasurePanelData.ProcessMeasureValue(readStr);
+                if (!isPanelChanged) curreneMeasurePanelData.ProcessMeasureValue(readStr);
             };
             this.Dispatcher.Invoke(act);
         }
@@ -347,7 +353,7 @@ namespace DM65DeskTop
         {
             string panelName = "Temp";
             // Shift+Temp opens the side windows instead of a panel, so there is no function change
-            // and no input lockout. Each press creates new windows.
+            // and no input lockout. Each press replaces the windows with new ones.
             if (IsShift)
             {
                 ShowOtherWindow();

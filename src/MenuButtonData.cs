@@ -587,8 +587,8 @@ namespace DM65DeskTop
         /// <summary>
         /// Bind holds comma-separated "value/indexes" rules, for example "DC/3|4,AC/5". With
         /// ActiveValue "AC", the first rule hides keys 3 and 4 and the second shows key 5. Rules
-        /// are checked in order and the loop stops at the first match, so rules after it leave
-        /// their keys as they are.
+        /// that do not match are applied first, so every other rule has hidden its keys by the
+        /// time the loop stops at the first match.
         /// </summary>
         private void ProcessRelevanceMenu()
         {
@@ -596,7 +596,7 @@ namespace DM65DeskTop
             {
                 var binds = Bind.Split(',');
 
-                foreach (var item in binds)
+                foreach (var item in binds.OrderBy(o => o.Split('/')[0] == ActiveValue))
                 {
                     var sp = item.Split('/');
                     var exp = sp[0];

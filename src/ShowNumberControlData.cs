@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Controls;
 
@@ -63,8 +64,9 @@ namespace DM65DeskTop
 
         public void ClickRight()
         {
-            // Right stops at the last fraction digit.
-            if(DotCount_h == CurrentCursorIndex * -1)
+            // Right stops at the last fraction digit. A cursor already past it, after trailing
+            // zeros were dropped, stays where it is.
+            if(DotCount_h <= CurrentCursorIndex * -1)
             {
                 return;
             }
@@ -74,9 +76,10 @@ namespace DM65DeskTop
 
         public void ClickUp()
         {
-            // The step is 10^cursor; for example, a cursor of -2 adds 0.01.
+            // The step is 10^cursor; for example, a cursor of -2 adds 0.01. The sum is taken in
+            // decimal so that no binary rounding error builds up in the digits.
             double changeValue = Math.Pow(10, CurrentCursorIndex);
-            double nextValue = currentValue + changeValue;
+            double nextValue = (double)((decimal)currentValue + (decimal)changeValue);
 
             // A maxValue of 0 means no upper limit; minValue of 0 works the same way below.
             if (!maxValue.Equals(0) && nextValue > maxValue)
@@ -85,13 +88,22 @@ namespace DM65DeskTop
             }
 
             currentValue = nextValue;
+            ToStringValue();
+
+            // Incrementing a negative value can shorten its integer part, for example -10 to -9,
+            // so the cursor is pulled back to the highest digit left, not counting the minus sign.
+            int highestIndex = currentValue < 0 ? DotCount_f - 2 : DotCount_f - 1;
+            if (CurrentCursorIndex > highestIndex)
+            {
+                CurrentCursorIndex = highestIndex;
+            }
             UpdataToControl();
         }
 
         public void ClickDown()
         {
             double changeValue = Math.Pow(10, CurrentCursorIndex);
-            double nextValue = currentValue - changeValue;
+            double nextValue = (double)((decimal)currentValue - (decimal)changeValue);
             if (!minValue.Equals(0) && nextValue < minValue)
             {
                 return;
@@ -111,7 +123,7 @@ namespace DM65DeskTop
 
         private string ToStringValue()
         {
-            string valueStr = currentValue.ToString();
+            string valueStr = currentValue.ToString(CultureInfo.InvariantCulture);
             var dotInfo = valueStr.Split('.');
 
             DotCount_f = dotInfo[0].Length;

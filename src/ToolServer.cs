@@ -33,6 +33,7 @@ namespace DM65DeskTop
         public static double ToFloat(this string str)
         {
             // Commas are stripped so thousands-grouped text such as "1,234.5" parses as 1234.5.
+            // The dot is the decimal point whatever the PC's culture, as the meter writes it.
             // Trim is called before any null check, so a null string throws here.
             var myStr = str.Trim().Replace(",", "");
 
@@ -43,7 +44,7 @@ namespace DM65DeskTop
                 return 0.0;
             }
             var d = 0.0;
-            var convertResult = double.TryParse(myStr, out d);
+            var convertResult = double.TryParse(myStr, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out d);
             if (convertResult)
             {
                 return d;
@@ -116,15 +117,15 @@ namespace DM65DeskTop
                 value = Math.Abs(value);
             }
 
-            // Thresholds are float literals compared as doubles. 0.001f is slightly above 0.001,
-            // so exactly 0.001 takes the micro branch and prints "1000.00u". Zero falls into the
-            // nano branch as "0.00n".
+            // The micro threshold is a float literal compared as a double; 0.000001f is just
+            // below 0.000001, so exactly 0.000001 prints "1.00u". Exactly 0.001 prints "1.00m".
+            // Zero falls into the nano branch as "0.00n".
             if (value < 0.000001f)
             {
                 toValue = value * 1000000000;
                 toUnit = "n" + standUnit;
             }
-            else if (value < 0.001f)
+            else if (value < 0.001)
             {
                 toValue = value * 1000000;
                 toUnit = "u" + standUnit;
@@ -199,7 +200,7 @@ namespace DM65DeskTop
                     returnValue = value;
                     returnUnit = "";
                 }
-                else if (value < 0.001f)
+                else if (value < 0.001)
                 {
                     returnValue = value * 1000000;
                     returnUnit = "u";
@@ -383,7 +384,7 @@ namespace DM65DeskTop
                 returnValue = value * 1000000000;
                 returnUnitLevel = UnitLevel.n;
             }
-            else if (value < 0.001f)
+            else if (value < 0.001)
             {
                 returnValue = value * 1000000;
                 returnUnitLevel = UnitLevel.u;

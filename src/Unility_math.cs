@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -120,8 +121,9 @@ namespace DM65DeskTop
                 return;
             }
             var str = returnData.StringValue;
-            // double.Parse throws on text that ToFloat would turn into the overload value.
-            mathMenuButton.setDefaultValue     = double.Parse(str).ToString();
+            // ToFloat reads the reply the way the meter writes it, with a dot, and turns text it
+            // cannot read into the overload value.
+            mathMenuButton.setDefaultValue     = str.ToFloat().ToString(CultureInfo.InvariantCulture);
             mathMenuButton.numberControlData.currentValue = str.ToFloat();
             //根值设置焦点文本内容，如果有数值输入对话框对话框，会显示该值,刷新MenuButton2
             mathMenuButton.numberControlData.UpdataToControl();
