@@ -203,8 +203,8 @@ namespace DM65DeskTop
             if(objectName == "DCVRatio")
             {
                 // Ratio uses the decade above the largest magnitude: a peak of 3.7 gives 10, and
-                // 0.045 gives 0.1. Below 1e-9 the previous range stays. manual_maxRange is
-                // overwritten and keeps this value until the next reset.
+                // 0.045 gives 0.1. Below 1e-9 the previous range stays, or 1e-8 when there is none
+                // yet. manual_maxRange is overwritten and keeps this value until the next reset.
                 double left = Math.Abs(dataList.Max());
                 double right = Math.Abs(dataList.Min());
                 double middle = left > right ? left : right;
@@ -217,6 +217,7 @@ namespace DM65DeskTop
                         break;
                     }
                 }
+                if (manual_maxRange == 0) manual_maxRange = 1e-8;
 
                 maxRange = manual_maxRange;
                 minRange = -manual_maxRange;
@@ -226,7 +227,7 @@ namespace DM65DeskTop
             else if (objectName == "Freq")
             {
                 // Frequency runs from 0 to the decade above the max, so 2500 gives 10000; a max
-                // below 1 keeps the previous range.
+                // below 1 keeps the previous range, or takes 10 when there is none yet.
                 double max = dataList.Max();
                 for (int i = 6; i >= 0; i--)
                 {
@@ -236,6 +237,7 @@ namespace DM65DeskTop
                         break;
                     }
                 }
+                if (manual_maxRange == 0) manual_maxRange = 10;
 
                 maxRange = manual_maxRange;
                 minRange = 0;
@@ -244,7 +246,8 @@ namespace DM65DeskTop
 
             else if (objectName == "Period")
             {
-                // Same decade rule as frequency, reaching down to 1e-9.
+                // Same decade rule as frequency, reaching down to 1e-9; with no range yet it takes
+                // 1e-8.
                 double max = dataList.Max();
                 for (int i = 5; i >= -9; i--)
                 {
@@ -254,6 +257,7 @@ namespace DM65DeskTop
                         break;
                     }
                 }
+                if (manual_maxRange == 0) manual_maxRange = 1e-8;
                 maxRange = manual_maxRange;
                 minRange = 0;
                 diviRange = maxRange / 10;
@@ -412,6 +416,12 @@ namespace DM65DeskTop
                 // This also keeps the span non-zero when all readings are equal there.
                 maxValue = 1;
                 minValue = -1;
+            }
+            else if (maxValue == minValue)
+            {
+                // Equal readings, such as the first one, get a span of 1 on either side.
+                maxValue += 1;
+                minValue -= 1;
             }
 
             double unitValue = (maxValue - minValue) / 10;

@@ -43,6 +43,12 @@ namespace DM65DeskTop
             InitChart();
             CommonCore.onReadValue+=CommonCore_onReadValue;
             CommonCore.MeasurePanelChanged+=CommonCore_MeasurePanelChanged;
+            // The static events would keep a closed window alive and drawing.
+            Closed += (sender, e) =>
+            {
+                CommonCore.onReadValue -= CommonCore_onReadValue;
+                CommonCore.MeasurePanelChanged -= CommonCore_MeasurePanelChanged;
+            };
         }
 
         private void ShowTitle()
@@ -86,6 +92,7 @@ namespace DM65DeskTop
             {
                 DrawColumnChart(standardValue);
             }
+            ShowTitle();
         }
 
         private void DrawLineChart(double standardValue)
@@ -103,15 +110,17 @@ namespace DM65DeskTop
             //level
             if (unitLevel != newLevel)
             {
-                // The stored points are in the old level, so they are converted from it before
-                // unitLevel is overwritten.
+                // The stored points and the histogram are in the old level, so they are converted
+                // from it before unitLevel is overwritten.
                 for (int i = 0; i < lineChartDataList.Count; i++)
                 {
                     lineChartDataList[i].Value = NumTool.ToAssignLevelValue(lineChartDataList[i].Value, unitLevel, newLevel);
                 }
+                barChartDataHelp.ToNewUnitLevel(unitLevel, newLevel);
                 unitLevel = newLevel;
             }
-            else  //数据填充
+            // The new reading is added whether or not the level changed.
+            //数据填充
             {
                 //添加
                 if (lineChartDataList.Count < maxDataNum)
@@ -209,11 +218,12 @@ namespace DM65DeskTop
                 DrawYTitle();
             }
 
-            // In column mode the level is only ever raised. The helper gets both the old and the
-            // new level before unitLevel is overwritten.
+            // In column mode the level is only ever raised. The helper and the kept line points get
+            // both the old and the new level before unitLevel is overwritten, as in line mode.
             if (unitLevel < newLevel)
             {
                 barChartDataHelp.ToNewUnitLevel(unitLevel, newLevel);
+                lineChartDataList.ForEach(o => o.Value = NumTool.ToAssignLevelValue(o.Value, unitLevel, newLevel));
                 unitLevel = newLevel;
             }
             else
@@ -315,6 +325,8 @@ namespace DM65DeskTop
             chartType = ChartType.LineChart;
             myChart.chartType = ChartType.LineChart;
             MeasureType_Auto_Checked(null,null);
+            // Switching back to lines replaces the percentage scale with the value labels.
+            DrawYTitle();
         }
 
         private void Chart_colunm_Checked(object sender, RoutedEventArgs e)

@@ -15,7 +15,7 @@ namespace DM65DeskTop
         /// <param name="fileName">文件名 不包含 '.xlsx'</param>
         /// <param name="value">主数据</param>
         /// <param name="dateTime">附属数据</param>
-        /// <param name="index">起始行</param>
+        /// <param name="index">读数序号，从0起；写在第 index + 1 行</param>
         public static bool createExcel(string fileName, string value, string dateTime, int index)
         {
             // Returns true only when the file already exists and index is past maxCaCount, so the
@@ -43,6 +43,10 @@ namespace DM65DeskTop
                     title.CreateCell(0);
                     title.CreateCell(0).SetCellValue("Value");
                     title.CreateCell(1).SetCellValue("DateTime");
+                    // The first reading goes under the header in the same write.
+                    IRow firstRow = sheet.CreateRow(index + 1);
+                    firstRow.CreateCell(0).SetCellValue(value);
+                    firstRow.CreateCell(1).SetCellValue(dateTime);
                     wk.Write(fsObj);
                     fsObj.Close();
                 }
@@ -57,12 +61,12 @@ namespace DM65DeskTop
                     wk = new XSSFWorkbook(fs);
                 }
                 sheet = wk.GetSheetAt(0);
-                // index is the sheet row number and row 0 holds the header, so data rows start at
-                // 1. CreateRow replaces any row already at that index.
+                // index counts the readings from 0 and row 0 holds the header, so reading index
+                // goes in row index + 1. CreateRow replaces any row already there.
                 if (index <= maxCaCount)
                 {
                     //向表中添加新数据
-                    IRow newRow = sheet.CreateRow(index);
+                    IRow newRow = sheet.CreateRow(index + 1);
                     newRow.CreateCell(0).SetCellValue(value);
                     newRow.CreateCell(1).SetCellValue(dateTime);
                     // The whole workbook is written back; saving only the new row is not possible.

@@ -49,6 +49,12 @@ namespace DM65DeskTop
             CommonCore.onReadValue += new Action<double, string>(CommonCore_onReadValue);
 
             CommonCore.MeasurePanelChanged += new Action<string>(CommonCore_MeasurePanelChanged);
+            // The static events would keep a closed window alive and counting.
+            Closed += (sender, e) =>
+            {
+                CommonCore.onReadValue -= CommonCore_onReadValue;
+                CommonCore.MeasurePanelChanged -= CommonCore_MeasurePanelChanged;
+            };
         }
 
         private void CommonCore_MeasurePanelChanged(string objStr)
@@ -140,6 +146,8 @@ namespace DM65DeskTop
         private void Button_Click(object sender, RoutedEventArgs e)
         {
             Clear();
+            // Clear replaces contentData, so the labels are bound to the new instance.
+            this.DataContext = contentData;
         }
 
         private void Clear()

@@ -8,7 +8,7 @@ namespace DM65DeskTop.Tests
     public class ExcelHelpTests
     {
         [Fact]
-        public void RecordWritesHeaderThenRowsAndEndsPastTheLimit()
+        public void RecordWritesHeaderAndEveryReadingAndEndsPastTheLimit()
         {
             // The same folder that ExcelHelp names; the build makes it beside the program only.
             var folder = AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "record\\";
@@ -25,9 +25,11 @@ namespace DM65DeskTop.Tests
                 var sheet = new XSSFWorkbook(stream).GetSheetAt(0);
                 Assert.Equal("Value", sheet.GetRow(0).GetCell(0).StringCellValue);
                 Assert.Equal("DateTime", sheet.GetRow(0).GetCell(1).StringCellValue);
-                Assert.Equal("2.5", sheet.GetRow(1).GetCell(0).StringCellValue);
-                Assert.Equal("10:00:00:002", sheet.GetRow(2).GetCell(1).StringCellValue);
-                Assert.Equal(2, sheet.LastRowNum);
+                Assert.Equal("1.5", sheet.GetRow(1).GetCell(0).StringCellValue);
+                Assert.Equal("10:00:00:000", sheet.GetRow(1).GetCell(1).StringCellValue);
+                Assert.Equal("2.5", sheet.GetRow(2).GetCell(0).StringCellValue);
+                Assert.Equal("10:00:00:002", sheet.GetRow(3).GetCell(1).StringCellValue);
+                Assert.Equal(3, sheet.LastRowNum);
             }
         }
     }
