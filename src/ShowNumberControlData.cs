@@ -76,10 +76,10 @@ namespace DM65DeskTop
 
         public void ClickUp()
         {
-            // The step is 10^cursor; for example, a cursor of -2 adds 0.01. The sum is taken in
-            // decimal so that no binary rounding error builds up in the digits.
+            // The step is 10^cursor; for example, a cursor of -2 adds 0.01. The sum is rounded to
+            // 15 significant digits so that no binary rounding error builds up in the digits.
             double changeValue = Math.Pow(10, CurrentCursorIndex);
-            double nextValue = (double)((decimal)currentValue + (decimal)changeValue);
+            double nextValue = (currentValue + changeValue).ToString("G15", CultureInfo.InvariantCulture).ToFloat();
 
             // A maxValue of 0 means no upper limit; minValue of 0 works the same way below.
             if (!maxValue.Equals(0) && nextValue > maxValue)
@@ -103,7 +103,7 @@ namespace DM65DeskTop
         public void ClickDown()
         {
             double changeValue = Math.Pow(10, CurrentCursorIndex);
-            double nextValue = (double)((decimal)currentValue - (decimal)changeValue);
+            double nextValue = (currentValue - changeValue).ToString("G15", CultureInfo.InvariantCulture).ToFloat();
             if (!minValue.Equals(0) && nextValue < minValue)
             {
                 return;
