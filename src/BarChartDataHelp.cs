@@ -114,14 +114,14 @@ namespace DM65DeskTop
         }
 
         /// <summary>
-        /// dataCount goes up before BugBarCount is read, so the grouping already includes the new
+        /// dataCount goes up before BigBarCount is read, so the grouping already includes the new
         /// reading. A range expansion regroups on its own, so the last branch regroups only when
         /// the range already holds the value but the group count has changed.
         /// </summary>
         public void AddData(double value)
         {
             dataCount++;
-            var newBigBarCount = BugBarCount;
+            var newBigBarCount = BigBarCount;
             if (dataCount == 1)
             {
                 OnFirstValue(value);
@@ -255,23 +255,23 @@ namespace DM65DeskTop
             // The groups are rebuilt as new objects, so references to earlier groups no longer
             // receive counts.
             this.BarChartDataList.Clear();
-            int newBigBarCount = BugBarCount;
-            // barInterval must divide 400 exactly, which holds for every value BugBarCount
+            int newBigBarCount = BigBarCount;
+            // barInterval must divide 400 exactly, which holds for every value BigBarCount
             // returns; 80 gives groups of 5. Any other count would make the last group read past
             // the end of barDataList.
             int barInterval = barCount / newBigBarCount;
             for (int i = 0; i < barCount; i += barInterval)
             {
-                var bigBarloat = new BarChartData();
-                bigBarloat.minRange = barDataList[i].minRange;
-                bigBarloat.maxRange = barDataList[i + barInterval - 1].maxRange;
+                var bigBar = new BarChartData();
+                bigBar.minRange = barDataList[i].minRange;
+                bigBar.maxRange = barDataList[i + barInterval - 1].maxRange;
 
                 for (int a = i; a < i + barInterval; a++)
                 {
-                    bigBarloat.count += barDataList[a].count;
-                    bigBarloat.childrenBarData.Add(barDataList[a]);
+                    bigBar.count += barDataList[a].count;
+                    bigBar.childrenBarData.Add(barDataList[a]);
                 }
-                BarChartDataList.Add(bigBarloat);
+                BarChartDataList.Add(bigBar);
             }
 
             bigBarCount = newBigBarCount;
@@ -323,7 +323,7 @@ namespace DM65DeskTop
         /// The group count grows with the number of readings: 10 up to 50, 20 up to 100, then 40,
         /// 80, 100 and 200, and 400 above 10000. Every value divides barCount.
         /// </summary>
-        private int BugBarCount
+        private int BigBarCount
         {
             get
             {
