@@ -37,9 +37,7 @@ namespace DM65DeskTop
             // Trim is called before any null check, so a null string throws here.
             var myStr = str.Trim().Replace(",", "");
 
-            // Despite its name, isempty is true when the trimmed text has content.
-            var isempty = !myStr.IsNullorEmpty();
-            if (isempty == false)
+            if (myStr.IsNullorEmpty())
             {
                 return 0.0;
             }
@@ -335,7 +333,7 @@ namespace DM65DeskTop
                 // Exponents beyond decimal's range (about 7.9E+28) throw and end in the catch.
                 if (strData.Contains("E") || strData.Contains("e"))
                 {
-                    tempData = Convert.ToDecimal(Decimal.Parse(strData.Trim(), NumberStyles.Float));
+                    tempData = Decimal.Parse(strData.Trim(), NumberStyles.Float);
                 }
                 else
                 {
