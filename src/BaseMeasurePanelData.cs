@@ -53,11 +53,9 @@ namespace DM65DeskTop
             // Cont and Diode get no math menu, so mathMenuListData stays null for them.
             if (this.ItemName == "Cont" || this.ItemName == "Diode") return;
 
-            MenuListData mathMenuItem = null;
-
             // Each call builds a new menu from the "Math" node. It keeps only the first button,
             // plus the second for DCV and ACV. mathCmdDic needs an entry for every other ItemName.
-            mathMenuItem = new MenuListData(MainWindow.menuDataItemDic["Math"].xmlNode, null);
+            MenuListData mathMenuItem = new MenuListData(MainWindow.menuDataItemDic["Math"].xmlNode, null);
             
             MenuListData NewMathMenuData = new MenuListData(null, null);
 
@@ -71,9 +69,7 @@ namespace DM65DeskTop
                 NewMathMenuData.menuButtonDataList.Add(mathMenuItem.menuButtonDataList[1]);
             }
 
-            mathMenuItem = NewMathMenuData;
-
-            mathMenuListData = mathMenuItem;
+            mathMenuListData = NewMathMenuData;
         }
 
         public void BindToPanel()
@@ -175,13 +171,11 @@ namespace DM65DeskTop
         public virtual void ProcessMeasureValue(string readStr)
         {
             double doubleReadValue = readStr.ToFloat();
-            string showValue = doubleReadValue.ToCustomValuWithoutUnite(showPanelData.UnitStr, "000.000 00");
             // A reading larger than 9E+8 in magnitude shows the overload text with an empty unit
             // and is not broadcast.
             if (Math.Abs(doubleReadValue) > 9E+8)
             {
-                showValue = GetOverLoadString();
-                showPanelData.MeasureStr = showValue;
+                showPanelData.MeasureStr = GetOverLoadString();
                 showPanelData.UnitStr = "";
                 return;
             }
@@ -192,9 +186,9 @@ namespace DM65DeskTop
             UnitLevel level;
             doubleReadValue.ToHumanizedValue(out value, out level);
 
-            // Level 0 means no prefix. For example, a value of 1.5 with level m and base "ADC"
-            // shows "1.500000" and "mADC".
-            string levelStr = (int)level == 0 ? "" : level.ToString();
+            // std has no prefix. For example, a value of 1.5 with level m and base "ADC" shows
+            // "1.500000" and "mADC".
+            string levelStr = level == UnitLevel.std ? "" : level.ToString();
 
             showPanelData.MeasureStr = value.ToString("0.000000");
             showPanelData.UnitStr = string.Format("{0}{1}", levelStr, baseUnit);
