@@ -52,9 +52,8 @@ namespace DM65DeskTop
         {
             // The table window docks to the right edge of this window and the chart window below
             // it; Window_LocationChanged keeps them there.
-            var curWindow = this;
-            var thisTop = curWindow.Top;
-            var thisLeft = curWindow.Left;
+            var thisTop = Top;
+            var thisLeft = Left;
 
             // Windows from an earlier press are closed first; closing one twice does nothing.
             CommonCore.gridTabelPanel?.Close();
@@ -62,10 +61,10 @@ namespace DM65DeskTop
 
             //附加窗口
             //列表窗口
-           var pw=new GridTabelPanel() { Owner = this ,Left = thisLeft+curWindow.Width,Top = thisTop };
+           var pw=new GridTabelPanel() { Owner = this ,Left = thisLeft+Width,Top = thisTop };
             CommonCore.gridTabelPanel = pw;
             //曲线窗口
-            var cw=new ChartWindow() { Owner = this, Left = thisLeft ,Top = thisTop + curWindow.Height};
+            var cw=new ChartWindow() { Owner = this, Left = thisLeft ,Top = thisTop + Height};
             CommonCore.chartPanel = cw;
 
             cw.Show();
@@ -147,7 +146,6 @@ namespace DM65DeskTop
             {
                 return;
             }
-            var rst = DateTime.Now.ToString("HH:mm:ss:fff");
             //处理记录数据
             string readStr = result.StringValue;
             // Recording is queued with BeginInvoke and not awaited; the display update below uses

@@ -135,14 +135,14 @@ namespace DM65DeskTop
             var mathMenuButton = curMeasureData.mathMenuListData.menuButtonDataList[0];
 
             //OFF ON，从设备上读取初始值，并设置
-            var returnData_2=DMDriver.ReadDevice(mathCmdDic[itemName]["nullStateCmd"]);
-            if (returnData_2.HasError)
+            var returnData=DMDriver.ReadDevice(mathCmdDic[itemName]["nullStateCmd"]);
+            if (returnData.HasError)
             {
                 return;
             }
             // Only the exact reply "1" counts as on; any other text, including trailing
             // whitespace, is treated as off.
-            if(returnData_2.StringValue=="1")
+            if(returnData.StringValue=="1")
             {
                 mathMenuButton.numberControlData.IsShow = true;
                 //模拟菜单的点击方法
@@ -191,10 +191,9 @@ namespace DM65DeskTop
                 return;
             }
 
-            var itemName1 = curMeasureData.ItemName;
             // The "?" becomes a space and a second space precedes the argument, e.g.
             // "VOLT:DC:NULL:STAT  1".
-            var cmdStr = mathCmdDic[itemName1]["nullStateCmd"].Replace("?", " ");//方便下面增加参数
+            var cmdStr = mathCmdDic[itemName]["nullStateCmd"].Replace("?", " ");//方便下面增加参数
             // The display indicator is toggled before anything is sent, with no read-back from the
             // device.
             if (showPanelData.State_null == Visibility.Visible)
