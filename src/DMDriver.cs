@@ -133,15 +133,15 @@ namespace DM65DeskTop
             // Falls back to the resource string. "A::B::C::D::E" splits into five fields, and
             // field 1, B, is compared with two accepted values. Fewer than five fields never
             // match.
-            var isDevice = deviceId.Replace("::", "|").Split('|');
+            var resourceFields = deviceId.Replace("::", "|").Split('|');
 
-            if (isDevice.Length > 4)
+            if (resourceFields.Length > 4)
             {
-                if (isDevice[1] == "0x049F")
+                if (resourceFields[1] == "0x049F")
                 {
                     return true;
                 }
-                if (isDevice[1] == "1183")
+                if (resourceFields[1] == "1183")
                 {
                     return true;
                 }
