@@ -4,16 +4,6 @@ using System.Collections.Generic;
 
 namespace DM65DeskTop
 {
-    internal class MethodInvoker
-    {
-        private Action p;
-
-        public MethodInvoker(Action p)
-        {
-            this.p = p;
-        }
-    }
-
     /// <summary>
     /// Static events live for the whole program and keep every subscriber referenced until it
     /// unsubscribes. Handlers run synchronously on the broadcasting thread.
