@@ -18,29 +18,28 @@ namespace DM65DeskTop
         /// <param name="index">读数序号，从0起；写在第 index + 1 行</param>
         public static bool createExcel(string fileName, string value, string dateTime, int index)
         {
-            // Returns true only when the file already exists and index is past maxCaCount, so the
-            // row was not written.
-            bool isExit = false;
+            // Returns true only when the file already exists and index is past maxReadingIndex, so
+            // the row was not written.
+            bool isCompleted = false;
             //设置结果中Excel文件的名称
             IWorkbook wk;
             string sheetName = "sheet1";
 
             // Files go in the record folder under the application base. FileStream does not create
             // folders, so the folder must already exist.
-            string ReadPath = AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "record\\";
-            string fileObj = ReadPath + fileName + ".xlsx";
-            int maxCaCount = 60000;
+            string recordPath = AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "record\\";
+            string filePath = recordPath + fileName + ".xlsx";
+            int maxReadingIndex = 60000;
 
-            if (!File.Exists(fileObj))
+            if (!File.Exists(filePath))
             {
-                using (FileStream fsObj = new FileStream(fileObj, FileMode.Create, FileAccess.Write))
+                using (FileStream fsObj = new FileStream(filePath, FileMode.Create, FileAccess.Write))
                 {
                     wk = new XSSFWorkbook();
                     //创建工作表
                     ISheet sheet = wk.CreateSheet(sheetName);
                     //创建标题行:创建单元格
                     IRow title = sheet.CreateRow(0);
-                    title.CreateCell(0);
                     title.CreateCell(0).SetCellValue("Value");
                     title.CreateCell(1).SetCellValue("DateTime");
                     // The first reading goes under the header in the same write.
@@ -54,7 +53,7 @@ namespace DM65DeskTop
             else // excel文件已经存在
             {
                 ISheet sheet;
-                using (FileStream fs = new FileStream(ReadPath + fileName + ".xlsx", FileMode.Open, FileAccess.Read))
+                using (FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read))
                 {
                     // The workbook is read fully and its read stream closed first. FileMode.Create
                     // below truncates the same file, so reading it then would find it empty.
@@ -63,22 +62,22 @@ namespace DM65DeskTop
                 sheet = wk.GetSheetAt(0);
                 // index counts the readings from 0 and row 0 holds the header, so reading index
                 // goes in row index + 1. CreateRow replaces any row already there.
-                if (index <= maxCaCount)
+                if (index <= maxReadingIndex)
                 {
                     //向表中添加新数据
                     IRow newRow = sheet.CreateRow(index + 1);
                     newRow.CreateCell(0).SetCellValue(value);
                     newRow.CreateCell(1).SetCellValue(dateTime);
                     // The whole workbook is written back; saving only the new row is not possible.
-                    using (FileStream fsObj = new FileStream(ReadPath + fileName + ".xlsx", FileMode.Create, FileAccess.Write))
+                    using (FileStream fsObj = new FileStream(filePath, FileMode.Create, FileAccess.Write))
                     {
                         wk.Write(fsObj); // 这里必须要修改 重新写入，方被保存
                         wk.Close();
                     }
                 }
-                else { isExit = true; }
+                else { isCompleted = true; }
             }
-            return isExit;
+            return isCompleted;
         }
 
     };
