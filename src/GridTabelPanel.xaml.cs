@@ -23,7 +23,7 @@ namespace DM65DeskTop
 
         private double spanValue = 0;
 
-        private double stdDevd = 0;
+        private double stdDevValue = 0;
 
         /// <summary>
         /// Sum of squared deviations from the running mean, for the sample standard deviation.
@@ -46,9 +46,9 @@ namespace DM65DeskTop
 
             this.DataContext = contentData;
 
-            CommonCore.onReadValue += new Action<double, string>(CommonCore_onReadValue);
+            CommonCore.onReadValue += CommonCore_onReadValue;
 
-            CommonCore.MeasurePanelChanged += new Action<string>(CommonCore_MeasurePanelChanged);
+            CommonCore.MeasurePanelChanged += CommonCore_MeasurePanelChanged;
             // The static events would keep a closed window alive and counting.
             Closed += (sender, e) =>
             {
@@ -98,7 +98,7 @@ namespace DM65DeskTop
 
                 // Welford's update; samples + 1 readings give samples degrees of freedom.
                 sumSquaredDeviation += (valueNum - oldAvgValue) * (valueNum - avgValue);
-                stdDevd = Math.Sqrt(sumSquaredDeviation / samples);
+                stdDevValue = Math.Sqrt(sumSquaredDeviation / samples);
 
                 spanValue = maxValue - minValue;
 
@@ -113,7 +113,7 @@ namespace DM65DeskTop
 
                 spanValue = 0;
 
-                stdDevd = 0;
+                stdDevValue = 0;
 
                 sumSquaredDeviation = 0;
             }
@@ -123,7 +123,7 @@ namespace DM65DeskTop
             contentData.Max = ToolServer.ToHumanizedValue(maxValue, standUnit);
             contentData.Span = ToolServer.ToHumanizedValue(spanValue, standUnit);
             contentData.Avg = ToolServer.ToHumanizedValue(avgValue, standUnit);
-            contentData.StdDev = ToolServer.ToHumanizedValue(stdDevd, standUnit);
+            contentData.StdDev = ToolServer.ToHumanizedValue(stdDevValue, standUnit);
             contentData.Samples = samples;
         }
 
