@@ -174,11 +174,11 @@ namespace DM65DeskTop
                 // Eleven labels give ten equal steps; e.g. min 0 and max 5 give a step of 0.5,
                 // labelled 0.00 to 5.00. If min equals max, the step is 0 and all labels are
                 // equal.
-                double r = (rangeMaxValue - rangeMinValue) / (yTitleCount-1);
+                double step = (rangeMaxValue - rangeMinValue) / (yTitleCount-1);
                 for (int i = 0; i < yTitleCount; i++)
                 {
                     DataModel data=new DataModel();
-                    double v = r * i + rangeMinValue;
+                    double v = step * i + rangeMinValue;
                     data.Name = v.ToString("0.00");
                     data.Value = v;
                     lineChartTitleLisy.Add(data);
@@ -208,8 +208,8 @@ namespace DM65DeskTop
         private void DrawColumnChart(double standardValue)
         {
             UnitLevel newLevel = unitLevel;
-            double temp;
-            ToolServer.ToHumanizedValue(standardValue, out temp, out newLevel);
+            double scaledValue;
+            ToolServer.ToHumanizedValue(standardValue, out scaledValue, out newLevel);
 
             // The percentage labels are built on the first column reading, and again after a panel
             // change clears them.
@@ -229,18 +229,18 @@ namespace DM65DeskTop
             else
             {
                 // Without a raise, the reading is converted to the level already in use.
-                temp = NumTool.ToCustomValue(standardValue,unitLevel);
+                scaledValue = NumTool.ToCustomValue(standardValue,unitLevel);
             }
 
 
 
             if (measureMode == MeasureMode.Auto)
             {
-                AutoDrawColumnChart(temp);
+                AutoDrawColumnChart(scaledValue);
             }
             else
             {
-                ManualDrawColumnChart(temp);
+                ManualDrawColumnChart(scaledValue);
             }
         }
 
@@ -361,12 +361,12 @@ namespace DM65DeskTop
             // current range value.
             if (e.Key != System.Windows.Input.Key.Return)
                 return;
-            string pr = minManualControl.Text.Trim();
+            string text = minManualControl.Text.Trim();
 
-            if (ToolServer.IsNullorEmpty(pr))
+            if (ToolServer.IsNullorEmpty(text))
                 return;
             double minValue;
-            if (!double.TryParse(pr, out minValue))
+            if (!double.TryParse(text, out minValue))
             {
                 minManualControl.Text = rangeMinValue.ToString();
                 return;
@@ -381,12 +381,12 @@ namespace DM65DeskTop
             // Same commit rules as the Min field.
             if (e.Key != System.Windows.Input.Key.Return)
                 return;
-            string pr = maxManualControl.Text.Trim();
+            string text = maxManualControl.Text.Trim();
 
-            if (ToolServer.IsNullorEmpty(pr))
+            if (ToolServer.IsNullorEmpty(text))
                 return;
             double maxValue;
-            if (!double.TryParse(pr, out maxValue))
+            if (!double.TryParse(text, out maxValue))
             {
                 maxManualControl.Text = rangeMaxValue.ToString();
                 return;
