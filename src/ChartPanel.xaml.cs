@@ -531,15 +531,13 @@ namespace DM65DeskTop
 
             // Range text comes from the main window. Only the second of exactly two
             // space-separated parts is parsed; any other shape leaves the reset range in place.
-            var currentRanger= MainWindow.curreneMeasurePanelData.showPanelData.RangeValue;
+            var rangeText= MainWindow.curreneMeasurePanelData.showPanelData.RangeValue;
 
-            var lightRanger =currentRanger.Split(new char[] { ' '});
+            var rangeParts =rangeText.Split(new char[] { ' '});
 
-            if (lightRanger.Count() == 2)
+            if (rangeParts.Count() == 2)
             {
-                string temp = lightRanger[1];
-
-                MeasureRangeChanged(temp);
+                MeasureRangeChanged(rangeParts[1]);
             }
         }
     }
