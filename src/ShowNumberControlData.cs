@@ -25,8 +25,8 @@ namespace DM65DeskTop
         /// left, negative values move right of the dot.
         /// </summary>
         private int CurrentCursorIndex = 0;
-        private int DotCount_h = 0;
-        private int DotCount_f = 0;
+        private int CharCountAfterDot = 0;
+        private int CharCountBeforeDot = 0;
 
         public ShowNumberControlData(string defaultValue, double maxValue, double minValue, string unit, int posIndex)
         {
@@ -40,8 +40,8 @@ namespace DM65DeskTop
             currentValue = realValue.ToFloat();
             var dotInfo = realValue.Split('.');
 
-            DotCount_f = dotInfo[0].Length;
-            if (dotInfo.Count() > 1) DotCount_h = dotInfo[1].Length;
+            CharCountBeforeDot = dotInfo[0].Length;
+            if (dotInfo.Count() > 1) CharCountAfterDot = dotInfo[1].Length;
 
             ControlPosIndex = posIndex;
         }
@@ -49,12 +49,12 @@ namespace DM65DeskTop
         public void ClickLeft()
         {
             // Left stops at the highest integer digit. For negative values it stops one place
-            // sooner, because the minus sign is counted in DotCount_f.
-            if(DotCount_f - 1 == CurrentCursorIndex )
+            // sooner, because the minus sign is counted in CharCountBeforeDot.
+            if(CharCountBeforeDot - 1 == CurrentCursorIndex )
             {
                 return;
             }
-            else if(currentValue < 0 && (DotCount_f - 2 == CurrentCursorIndex))
+            else if(currentValue < 0 && (CharCountBeforeDot - 2 == CurrentCursorIndex))
             {
                 return;
             }
@@ -66,7 +66,7 @@ namespace DM65DeskTop
         {
             // Right stops at the last fraction digit. A cursor already past it, after trailing
             // zeros were dropped, stays where it is.
-            if(DotCount_h <= CurrentCursorIndex * -1)
+            if(CharCountAfterDot <= CurrentCursorIndex * -1)
             {
                 return;
             }
@@ -92,7 +92,7 @@ namespace DM65DeskTop
 
             // Incrementing a negative value can shorten its integer part, for example -10 to -9,
             // so the cursor is pulled back to the highest digit left, not counting the minus sign.
-            int highestIndex = currentValue < 0 ? DotCount_f - 2 : DotCount_f - 1;
+            int highestIndex = currentValue < 0 ? CharCountBeforeDot - 2 : CharCountBeforeDot - 1;
             if (CurrentCursorIndex > highestIndex)
             {
                 CurrentCursorIndex = highestIndex;
@@ -114,9 +114,9 @@ namespace DM65DeskTop
 
             // Decrementing can shorten the integer part, for example 10 to 9, so the cursor is
             // pulled back to the highest digit left.
-            if (CurrentCursorIndex + 1 > DotCount_f)
+            if (CurrentCursorIndex + 1 > CharCountBeforeDot)
             {
-                CurrentCursorIndex = DotCount_f - 1;
+                CurrentCursorIndex = CharCountBeforeDot - 1;
             }
             UpdataToControl();
         }
@@ -126,11 +126,11 @@ namespace DM65DeskTop
             string valueStr = currentValue.ToString(CultureInfo.InvariantCulture);
             var dotInfo = valueStr.Split('.');
 
-            DotCount_f = dotInfo[0].Length;
+            CharCountBeforeDot = dotInfo[0].Length;
 
-            // DotCount_h changes only when a dot is present. Trailing zeros are dropped, so
-            // "12.50" becomes "12.5" and the count becomes 1.
-            if (dotInfo.Count() > 1) DotCount_h = dotInfo[1].Length;
+            // CharCountAfterDot changes only when a dot is present. Trailing zeros are dropped,
+            // so "12.50" becomes "12.5" and the count becomes 1.
+            if (dotInfo.Count() > 1) CharCountAfterDot = dotInfo[1].Length;
             return valueStr;
         }
 
