@@ -147,10 +147,10 @@ namespace DM65DeskTop
                 ChildMenuListData.IsMeasureRangeListData = true;
                 // The range list is taken from the child buttons' labels as they exist right after
                 // construction. Empty labels and "More" are left out.
-                var result0 = ChildMenuListData.menuButtonDataList.Select(o => o.menuBindData.Line1);
-                var result1 = ChildMenuListData.menuButtonDataList.Select(o => o.menuBindData.Line2_1);
-                MeasureRangeList = result0.Where(o => o.IsNotEmpty()).ToList();
-                MeasureRangeList.AddRange(result1.Where(o => o.IsNotEmpty() && o != "More").ToList());
+                var line1Labels = ChildMenuListData.menuButtonDataList.Select(o => o.menuBindData.Line1);
+                var line2Labels = ChildMenuListData.menuButtonDataList.Select(o => o.menuBindData.Line2_1);
+                MeasureRangeList = line1Labels.Where(o => o.IsNotEmpty()).ToList();
+                MeasureRangeList.AddRange(line2Labels.Where(o => o.IsNotEmpty() && o != "More").ToList());
             }
         }
 

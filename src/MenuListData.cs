@@ -140,7 +140,7 @@ namespace DM65DeskTop
         private void BaseBind(int index,int count ,int rangeCount)
         {
             var list = new List<MenuButtonData>();
-            for (int i = index, j = index; j < count; j++, i++)
+            for (int i = index; i < count; i++)
             {
                 list.Add(menuButtonDataList[i]);
             }
