@@ -113,19 +113,19 @@ namespace DM65DeskTop
 
             for (int i = 0; i < rangeValue.Length; i++)
             {
-                char temp = rangeValue[i];
+                char character = rangeValue[i];
 
-                if (temp >= '0' && temp <= '9')
+                if (character >= '0' && character <= '9')
                 {
-                    numList.Add(temp);
+                    numList.Add(character);
                 }
                 else
                 {
-                    if (unitSignList.Contains(temp))
+                    if (unitSignList.Contains(character))
                     {
                         // Enum.Parse is case-sensitive, so M and m map to different UnitLevel
                         // members; each listed char must be a member name.
-                        manual_unitLevel = (UnitLevel)Enum.Parse(typeof(UnitLevel), temp.ToString());
+                        manual_unitLevel = (UnitLevel)Enum.Parse(typeof(UnitLevel), character.ToString());
                         break;
                     }
                     else
