@@ -52,8 +52,8 @@ namespace DM65DeskTop
         {
             // The table window docks to the right edge of this window and the chart window below
             // it; Window_LocationChanged keeps them there.
-            var thisTop = Top;
-            var thisLeft = Left;
+            var thisTop = this.Top;
+            var thisLeft = this.Left;
 
             // Windows from an earlier press are closed first; closing one twice does nothing.
             CommonCore.gridTabelPanel?.Close();
@@ -61,10 +61,10 @@ namespace DM65DeskTop
 
             //附加窗口
             //列表窗口
-           var pw=new GridTabelPanel() { Owner = this ,Left = thisLeft+Width,Top = thisTop };
+           var pw=new GridTabelPanel() { Owner = this ,Left = thisLeft+this.Width,Top = thisTop };
             CommonCore.gridTabelPanel = pw;
             //曲线窗口
-            var cw=new ChartWindow() { Owner = this, Left = thisLeft ,Top = thisTop + Height};
+            var cw=new ChartWindow() { Owner = this, Left = thisLeft ,Top = thisTop + this.Height};
             CommonCore.chartPanel = cw;
 
             cw.Show();
