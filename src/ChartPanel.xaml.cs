@@ -311,9 +311,9 @@ namespace DM65DeskTop
 
             // Each started 100 stored readings adds 10 readings per division. 0-99 readings give
             // 10 (100 across), and 250 give 30 (300 across).
-            double num = (int)(dataList.Count / 100.0) + 1;
+            double hundredsStarted = (int)(dataList.Count / 100.0) + 1;
 
-            double averageValue_X = num * 100 / 10;
+            double averageValue_X = hundredsStarted * 100 / 10;
             for (int i = 0; i < yLabelList.Count; i++)
             {
                 if (objectName == "Freq")
@@ -426,9 +426,9 @@ namespace DM65DeskTop
 
             double unitValue = (maxValue - minValue) / 10;
 
-            double num = (int)(dataList.Count / 100.0) + 1;
+            double hundredsStarted = (int)(dataList.Count / 100.0) + 1;
 
-            double averageValue_X = num * 100 / 10;
+            double averageValue_X = hundredsStarted * 100 / 10;
             for (int i = 0; i < yLabelList.Count; i++)
             {
                 yLabelList[i].Content = (minValue + unitValue * i).ToString("0.00");
