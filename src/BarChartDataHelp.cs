@@ -193,22 +193,22 @@ namespace DM65DeskTop
                 double tmpMaxValue = this.rangeMin;
 
                 var firstBarDataList = CreateBarChartData_400(tmpMinValue, tmpMaxValue);
-                var temp = new List<BarChartData>(firstBarDataList);
-                temp.AddRange(barDataList);
-                // tempList only supplies the 400 objects; the loop below overwrites their edges
+                var doubledList = new List<BarChartData>(firstBarDataList);
+                doubledList.AddRange(barDataList);
+                // mergedList only supplies the 400 objects; the loop below overwrites their edges
                 // from each merged pair.
-                var tempList = CreateBarChartData_400(tmpMinValue, this.rangeMax);
+                var mergedList = CreateBarChartData_400(tmpMinValue, this.rangeMax);
                 for (int i = 0; i < barCount; i++)
                 {
-                    var a = tempList[i];
-                    var d = temp[i * 2];
-                    var d1 = temp[i * 2 + 1];
-                    a.maxRange = d.maxRange > d1.maxRange ? d.maxRange : d1.maxRange;
-                    a.minRange = d.minRange < d1.minRange ? d.minRange : d1.minRange;
-                    a.count = d.count + d1.count;
-                    a.frontCount = d.frontCount + d1.frontCount;
+                    var merged = mergedList[i];
+                    var lower = doubledList[i * 2];
+                    var upper = doubledList[i * 2 + 1];
+                    merged.maxRange = lower.maxRange > upper.maxRange ? lower.maxRange : upper.maxRange;
+                    merged.minRange = lower.minRange < upper.minRange ? lower.minRange : upper.minRange;
+                    merged.count = lower.count + upper.count;
+                    merged.frontCount = lower.frontCount + upper.frontCount;
                 }
-                barDataList = tempList;
+                barDataList = mergedList;
                 this.rangeMin = tmpMinValue;
             }
             CombineBar();
@@ -227,21 +227,21 @@ namespace DM65DeskTop
                 double tmpMaxValue = tmpMinValue + barWidth;
 
                 var secondBarDataList = CreateBarChartData_400(tmpMinValue, tmpMaxValue);
-                var temp = new List<BarChartData>(barDataList);
-                temp.AddRange(secondBarDataList);
+                var doubledList = new List<BarChartData>(barDataList);
+                doubledList.AddRange(secondBarDataList);
 
-                var tempList = CreateBarChartData_400(rangeMin, tmpMaxValue);
+                var mergedList = CreateBarChartData_400(rangeMin, tmpMaxValue);
                 for (int i = 0; i < barCount; i++)
                 {
-                    var a = tempList[i];
-                    var c = temp[i * 2];
-                    var d = temp[i * 2 + 1];
-                    a.maxRange = c.maxRange > d.maxRange ? c.maxRange : d.maxRange;
-                    a.minRange = c.minRange < d.minRange ? c.minRange : d.minRange;
-                    a.count = c.count + d.count;
-                    a.frontCount = c.frontCount + d.frontCount;
+                    var merged = mergedList[i];
+                    var lower = doubledList[i * 2];
+                    var upper = doubledList[i * 2 + 1];
+                    merged.maxRange = lower.maxRange > upper.maxRange ? lower.maxRange : upper.maxRange;
+                    merged.minRange = lower.minRange < upper.minRange ? lower.minRange : upper.minRange;
+                    merged.count = lower.count + upper.count;
+                    merged.frontCount = lower.frontCount + upper.frontCount;
                 }
-                barDataList = tempList;
+                barDataList = mergedList;
                 this.rangeMax = tmpMaxValue;
             }
             CombineBar();
